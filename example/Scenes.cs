@@ -260,8 +260,8 @@ public static class Scenes
 		scene.ButtonSpriteList = Sprites("LevelButton_Colour", 3);
 		scene.DigitalPic = Sprites("Digit", 10);
 		scene.NextSceneName = new[] { "J4_1", "J4_2", "J4_3" };
-		scene.BK_SoundList = Clips("Music_J4_", 3);
-		scene.SideSpriteList = Sprites("Side_J4_", 3);
+		scene.BK_SoundList = Clips("Music", 3);
+		scene.SideSpriteList = Sprites("Side", 3);
 		scene.GameUnitList = new[] {
 			new LevelSelectScene.GameUnitInfo { UnitLevelCount = new[] { 3 } },
 			new LevelSelectScene.GameUnitInfo { UnitLevelCount = new[] { 10, 2 } },

@@ -856,7 +856,7 @@ public class J4_3_Scene : Scene {
 				// row would be empty.
 				Bounds firstBmin = firstList[0].GetComponent<Renderer> ().bounds;
 				Bounds firstBmax = firstList[firstList.Count-1].GetComponent<Renderer> ().bounds;
-				float firstCenterWidth = ((firstBmax.center.x + firstBmax.size.x) - (firstBmin.center.x - firstBmin.size.x / 2.0f))/2.0f;
+				float firstCenterWidth = ((firstBmax.center.x + firstBmax.size.x / 2.0f) - (firstBmin.center.x - firstBmin.size.x / 2.0f))/2.0f;
 
 				List<GameObject> secondList = new List<GameObject>();
 				for(int i = idxSpace; i < list.Count; ++i) {
@@ -864,7 +864,7 @@ public class J4_3_Scene : Scene {
 				}
 				Bounds secondBmin = secondList[0].GetComponent<Renderer> ().bounds;
 				Bounds secondBmax = secondList[secondList.Count-1].GetComponent<Renderer> ().bounds;
-				float secondCenterWidth = ((secondBmax.center.x + secondBmax.size.x) - (secondBmin.center.x - secondBmin.size.x / 2.0f))/2.0f;
+				float secondCenterWidth = ((secondBmax.center.x + secondBmax.size.x / 2.0f) - (secondBmin.center.x - secondBmin.size.x / 2.0f))/2.0f;
 
 				float XGap = secondList[0].transform.localPosition.x - firstList[0].transform.localPosition.x;
 				float YGap = ST_Util.GetMaxBounds(ParentObj, false).size.y;

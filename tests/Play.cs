@@ -53,6 +53,9 @@ public static class Play
 		return r != null && r.enabled || t != null && t.enabled || i != null && i.enabled;
 	}
 
+	// The animation was started (a popup stays up once it has played).
+	public static bool Played(string name) { return Get<Animation>(name).player.clip != null; }
+
 	public static string Text(string name) { return Get<Text>(name).text; }
 	public static object Pref(string key) { return Host.Prefs.TryGetValue(key, out object v) ? v : null; }
 
