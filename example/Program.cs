@@ -125,7 +125,8 @@ public static class Commands
 					parts.Add("sound " + s.played.name);
 				}
 			}
-			if (parts.Count > 0) { output.WriteLine(go.name + " at " + (Vector2)go.transform.position + ": " + string.Join(", ", parts)); }
+			string name = go.transform.parent == null ? go.name : go.transform.parent.name + "/" + go.name;
+			if (parts.Count > 0) { output.WriteLine(name + " at " + (Vector2)go.transform.position + ": " + string.Join(", ", parts)); }
 		}
 	}
 }

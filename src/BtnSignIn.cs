@@ -94,7 +94,8 @@ public class BtnSignIn : MonoBehaviour {
 		}
 		
 		string firstWord = Account.Substring(0, 2);				
-		int firstWordVal = int.Parse(firstWord);
+		int firstWordVal;
+		int.TryParse(firstWord, out firstWordVal);
 		print("val = " + firstWordVal);
 		
 		if(firstWordVal >= 10 && firstWordVal<=19 && Account.Length == 11)

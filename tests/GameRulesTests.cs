@@ -18,6 +18,8 @@ public class GameRulesTests
 		Assert.Equal("00:00", Play.Text("Timer"));
 		Assert.True(Play.Get<J4_2_Scene>("Scene").bGameOver);
 		Assert.True(Play.Played("GameOver"));
+		Play.Do("key Escape");
+		Assert.Equal("LevelSelect", Play.Scene);
 	}
 
 	[Fact]

@@ -80,11 +80,13 @@ public class SignInTests
 		}
 	}
 
-	[Fact]
-	public void ElevenDigitsOutside10To19GoToTheV1Server()
+	[Theory]
+	[InlineData("20000000001")]
+	[InlineData("T0001")]
+	public void AccountsThatAreNotMobileNumbersGoToTheV1Server(string account)
 	{
 		using (new Server()) {
-			SignIn("20000000001", "pass");
+			SignIn(account, "pass");
 			Play.Do("wait 0.1");
 			Assert.Equal(0, Play.Pref("CHS_SERVER"));
 			Assert.Contains(Play.Console, l => l.EndsWith("/WebExtraGame.asmx/Login"));

@@ -199,7 +199,6 @@ namespace UnityEngine
 		}
 
 		internal void Wait() { request.Wait(); }
-		public bool isDone { get { return request.IsCompleted; } }
 		public string text { get { return request.Result[0]; } }
 		public string error { get { return request.Result[1]; } }
 	}

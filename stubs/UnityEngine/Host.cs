@@ -59,6 +59,8 @@ namespace UnityEngine
 			quit = false;
 			objects.Clear();
 			coroutines.Clear();
+			destroyQueue.Clear();
+			pendingScene = null;
 		}
 
 		// Input for the next frame: the pointer in world units, pressed or released, or a key.
