@@ -2,6 +2,7 @@
 // on the Unity stand-in: the objects that the scripts find, their components, prefabs and inspector
 // data, with blank named placeholder sprites and sounds, small level data and animation events.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -31,21 +32,11 @@ public static class Scenes
 
 	static Sprite S(string name, float w = 1f, float h = 1f) { return new Sprite(name, w, h); }
 
-	static Sprite[] Sprites(string prefix, int n)
-	{
-		Sprite[] list = new Sprite[n];
-		for (int i = 0; i < n; i++) { list[i] = S(prefix + i); }
-		return list;
-	}
+	static Sprite[] Sprites(string prefix, int n) { return Enumerable.Range(0, n).Select(i => S(prefix + i)).ToArray(); }
 
 	static AudioClip Clip(string name, float length = 1f) { return new AudioClip(name, length); }
 
-	static AudioClip[] Clips(string prefix, int n)
-	{
-		AudioClip[] list = new AudioClip[n];
-		for (int i = 0; i < n; i++) { list[i] = Clip(prefix + i); }
-		return list;
-	}
+	static AudioClip[] Clips(string prefix, int n) { return Enumerable.Range(0, n).Select(i => Clip(prefix + i)).ToArray(); }
 
 	static SpriteRenderer Sr(GameObject go, Sprite s, bool enabled = true)
 	{
@@ -112,26 +103,11 @@ public static class Scenes
 		return list.ToArray();
 	}
 
-	static Sprite[] Alphabet(string prefix)
-	{
-		Sprite[] list = new Sprite[26];
-		for (int i = 0; i < 26; i++) { list[i] = S(prefix + (char)('a' + i)); }
-		return list;
-	}
+	static Sprite[] Alphabet(string prefix) { return Enumerable.Range(0, 26).Select(i => S(prefix + (char)('a' + i))).ToArray(); }
 
-	static Sprite[] Quiz(string[] words)
-	{
-		Sprite[] list = new Sprite[words.Length];
-		for (int i = 0; i < words.Length; i++) { list[i] = S("Pic_" + words[i]); }
-		return list;
-	}
+	static Sprite[] Quiz(string[] words) { return words.Select(w => S("Pic_" + w)).ToArray(); }
 
-	static AudioClip[] QuizSounds(string[] words)
-	{
-		AudioClip[] list = new AudioClip[words.Length];
-		for (int i = 0; i < words.Length; i++) { list[i] = Clip("Say_" + words[i]); }
-		return list;
-	}
+	static AudioClip[] QuizSounds(string[] words) { return words.Select(w => Clip("Say_" + w)).ToArray(); }
 
 	// The scene object of a game with what all three share: pieces, sounds, timer, popups, sound button.
 	static T Game<T>() where T : Scene, new()
@@ -445,8 +421,7 @@ public static class Scenes
 		scene.QuizSoundList = QuizSounds(words);
 		scene.LetterSpriteList = Letters();
 		scene.LetterSoundList = Clips("Letter", 26);
-		scene.BallLetterList = new Sprite[26];
-		for (int i = 0; i < 26; i++) { scene.BallLetterList[i] = S(((char)('a' + i)).ToString(), 0.6f, 0.6f); }
+		scene.BallLetterList = Alphabet(string.Empty);
 		scene.BallSpriteList = Sprites("Ball", 3);
 		scene.WordObj = Word();
 		scene.LetterObj = Letter();

@@ -97,16 +97,7 @@ public class Scene : MonoBehaviour {
 			+ "?ACCOUNT_ID=" + Account + "&GAME_ID=" + GameID
 			+ "&STATUS=" + System.Uri.EscapeDataString (GetGameDataJson ());
 		Debug.Log (URL);
-
-		WWW Writer = new WWW (URL);
-		yield return Writer;
-
-		if (Writer.error == null) {
-			print ("Save game data: " + Writer.text);
-		}
-		else {
-			print ("Connecting failed! " + Writer.error);
-		}
+		return Send (URL);
 	}
 
 	public IEnumerator SaveGameData2 () {
@@ -117,7 +108,10 @@ public class Scene : MonoBehaviour {
 			+ "&playtype=" + PlayerPrefs.GetString ("GameID", string.Empty)
 			+ "&reason=" + System.Uri.EscapeDataString (GetGameDataJson ());
 		print (URL);
+		return Send (URL);
+	}
 
+	IEnumerator Send (string URL) {
 		WWW Writer = new WWW (URL);
 		yield return Writer;
 

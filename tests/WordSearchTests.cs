@@ -16,7 +16,8 @@ public class WordSearchTests
 	static Vector3 Cell(int row, int column) { return Play.Obj("CellGroup").transform.GetChild(row * 12 + column).position; }
 	static string Letter(int row, int column) { return Play.Obj("CellGroup").transform.GetChild(row * 12 + column).GetComponent<J4_1_Obj>().text; }
 
-	// Drags the finger over the answer where it stands in one row or column of the grid.
+	// Drags the finger over the answer where it stands in one row or column of the grid, from the
+	// gap before its first cell, so that the finger enters that cell even if it rests there.
 	static void Trace(string word)
 	{
 		for (int r = 0; r < 9; r++) {
@@ -25,7 +26,8 @@ public class WordSearchTests
 				bool inColumn = r + word.Length <= 9 && Enumerable.Range(0, word.Length).All(i => Letter(r + i, c) == word[i].ToString());
 				if (inRow || inColumn) {
 					Vector3 a = Cell(r, c), b = inRow ? Cell(r, c + word.Length - 1) : Cell(r + word.Length - 1, c);
-					Play.Do(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", a.x, a.y, b.x, b.y));
+					Vector3 gap = inRow ? new Vector3(a.x - 0.5f, a.y, 0f) : new Vector3(a.x, a.y + 0.5f, 0f);
+					Play.Do(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", gap.x, gap.y, b.x, b.y));
 					return;
 				}
 			}

@@ -125,7 +125,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -166,7 +165,7 @@ namespace UnityEngine
 		public Vector3 localScale { get { return scale; } set { scale = value; } }
 		// Rotation is kept as state; it is not applied to positions or bounds.
 		public Vector3 eulerAngles { get; set; }
-		public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+		public Transform parent { get { return parentTransform; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
