@@ -143,26 +143,24 @@ public static class Scenes
 		return scene;
 	}
 
-	static void Sounds(dynamic scene)
+	// The inspector data that the three games' scenes share: words, letters and sounds.
+	static void Words(dynamic scene, string[] words)
 	{
+		scene.QuizStringList = words;
+		scene.QuizSpriteList = Quiz(words);
+		scene.QuizSoundList = QuizSounds(words);
+		scene.LetterSpriteList = Letters();
+		scene.LetterSoundList = Clips("Letter", 26);
+		scene.WordObj = Host.Prefab("Word");
+		GameObject letter = Host.Prefab("Letter");
+		Sr(letter, null);
+		scene.LetterObj = letter;
 		scene.DongSound = Clip("Dong", 0.3f);
 		scene.CoinSound = Clip("Coin", 0.5f);
 		scene.OhNoSound = Clip("OhNo", 0.8f);
 		scene.CheersSound = Clip("Cheers", 2f);
 		scene.OopsSound = Clip("Oops", 0.5f);
 		scene.BoomSound = Clip("Boom", 0.5f);
-	}
-
-	static GameObject Word()
-	{
-		return Host.Prefab("Word");
-	}
-
-	static GameObject Letter()
-	{
-		GameObject letter = Host.Prefab("Letter");
-		Sr(letter, null);
-		return letter;
 	}
 
 	// A mascot with its idle, sad and happy frames.
@@ -259,15 +257,8 @@ public static class Scenes
 	static void J4_1()
 	{
 		J4_1_Scene scene = Game<J4_1_Scene>();
-		Sounds(scene);
 		string[] words = { "cat", "dog", "sun", "pen", "bag", "cup", "hat", "bus", "fish", "duck", "milk", "book" };
-		scene.QuizStringList = words;
-		scene.QuizSpriteList = Quiz(words);
-		scene.QuizSoundList = QuizSounds(words);
-		scene.LetterSpriteList = Letters();
-		scene.LetterSoundList = Clips("Letter", 26);
-		scene.WordObj = Word();
-		scene.LetterObj = Letter();
+		Words(scene, words);
 		GameObject cell = Host.Prefab("Cell");
 		Sr(cell, S("Cell", 0.9f, 0.9f));
 		Add<Collider2D>(cell);
@@ -340,16 +331,9 @@ public static class Scenes
 	static void J4_2()
 	{
 		J4_2_Scene scene = Game<J4_2_Scene>();
-		Sounds(scene);
 		string[] words = { "red hat", "ice-cream", "apple", "big dog", "kite", "sun" };
-		scene.QuizStringList = words;
-		scene.QuizSpriteList = Quiz(words);
-		scene.QuizSoundList = QuizSounds(words);
-		scene.LetterSpriteList = Letters();
-		scene.LetterSoundList = Clips("Letter", 26);
+		Words(scene, words);
 		scene.BubbleLetterList = Alphabet("Bubble_");
-		scene.WordObj = Word();
-		scene.LetterObj = Letter();
 		scene.MinusTimeObj = Host.Prefab("MinusTime");
 		Txt(scene.MinusTimeObj, "-5");
 		Anim(scene.MinusTimeObj, "Rise", 1f, false);
@@ -412,19 +396,12 @@ public static class Scenes
 	static void J4_3()
 	{
 		J4_3_Scene scene = Game<J4_3_Scene>();
-		Sounds(scene);
 		scene.FallingSound = Clip("Falling");
 		scene.JumpSound = Clip("Jump");
 		string[] words = { "red hat", "ice-cream", "apple", "big dog", "kite", "cat" };
-		scene.QuizStringList = words;
-		scene.QuizSpriteList = Quiz(words);
-		scene.QuizSoundList = QuizSounds(words);
-		scene.LetterSpriteList = Letters();
-		scene.LetterSoundList = Clips("Letter", 26);
+		Words(scene, words);
 		scene.BallLetterList = Alphabet(string.Empty);
 		scene.BallSpriteList = Sprites("Ball", 3);
-		scene.WordObj = Word();
-		scene.LetterObj = Letter();
 		scene.BKSpriteList = Sprites("BK", 2);
 		scene.SkySpriteList = Sprites("Sky", 2);
 		scene.UnitList = new[] {
