@@ -56,7 +56,7 @@ public static class Commands
 				break;
 			default: output.WriteLine("unknown command: " + words[0]); break;
 			}
-		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is NullReferenceException) {
+		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is NullReferenceException || e is InvalidOperationException) {
 			output.WriteLine("cannot do that: " + line);
 		}
 		if (Host.CurrentScene != scene) {
