@@ -34,6 +34,8 @@ public class BtnSignIn : MonoBehaviour {
 		public string student_id;
 		public string token;
 		public string name;
+		public string series;
+		public int level;
 	}
 
 	void Start () {
@@ -60,7 +62,7 @@ public class BtnSignIn : MonoBehaviour {
 		
 		System.DateTime Now = System.DateTime.Now;
 		
-		if(Password.Substring(0, 4) == ((Now.Year+Now.Year-1911).ToString()) ){
+		if(Password.Length >= 6 && Password.Substring(0, 4) == ((Now.Year+Now.Year-1911).ToString()) ){
 			
 			if(Password.Substring(4, 2) == ((Now.Month*2).ToString("00")) ){
 				PlayerPrefs.SetInt("VIP", 1);			
@@ -69,6 +71,7 @@ public class BtnSignIn : MonoBehaviour {
 				PlayerPrefs.SetInt("CHS_SERVER", 0);
 				PlayerPrefs.SetString("identity", "T");  		
 				Application.LoadLevel(NextScene);			
+				return;
 			}
 			else{
 				PlayerPrefs.SetInt("VIP", 0);
@@ -86,14 +89,14 @@ public class BtnSignIn : MonoBehaviour {
 		
 		ConnectingMsg.GetComponent<Renderer>().enabled = true;
 		
-		if(	Account[0] == 'A' || Account[0] == 'B' || Account[0] == 'S' || Account[0] == 'I' )
+		if(	Account.Length > 0 && (Account[0] == 'A' || Account[0] == 'B' || Account[0] == 'S' || Account[0] == 'I') )
 		{
 			PlayerPrefs.SetInt("CHS_SERVER", 0);
 			StartCoroutine(CheckAccount(Account, Password));
 			return;
 		}
 		
-		string firstWord = Account.Substring(0, 2);				
+		string firstWord = Account.Substring(0, System.Math.Min(2, Account.Length));				
 		int firstWordVal;
 		int.TryParse(firstWord, out firstWordVal);
 		print("val = " + firstWordVal);
@@ -125,7 +128,7 @@ public class BtnSignIn : MonoBehaviour {
 		
 		string loginURL = LoginURL + 
 							"?ptcmobile=" + id + 
-							"&ptccode=" + pwd ;
+							"&ptccode=" + System.Uri.EscapeDataString(pwd) ;
 		
 		Debug.Log(LoginURL);
 		
@@ -291,11 +294,10 @@ public class BtnSignIn : MonoBehaviour {
 						Item.student_id = student_id;
 						Item.token = token;
 						Item.name = student_cnname;
+						Item.series = catcode_branch;
+						Item.level = classcode_series;
 						
 						StudInfoList.Add(Item);
-						
-						PlayerPrefs.SetString("LEARNING_SERIES_NO", catcode_branch);
-						PlayerPrefs.SetInt("CODE_LEVEL", classcode_series);							
 					}
 										
 					
@@ -306,6 +308,8 @@ public class BtnSignIn : MonoBehaviour {
 						
 						PlayerPrefs.SetString("member_id", StudInfoList[0].member_id);
 						PlayerPrefs.SetString("student_id", StudInfoList[0].student_id);
+						PlayerPrefs.SetString("LEARNING_SERIES_NO", StudInfoList[0].series);
+						PlayerPrefs.SetInt("CODE_LEVEL", StudInfoList[0].level);
 					
 						if(StudInfoList.Count ==1)
 						{
@@ -348,6 +352,19 @@ public class BtnSignIn : MonoBehaviour {
 						print("LearningSeriesNo or CodeLevel incorrect");
 					}
 				}
+				else
+				{
+					Panel_Account.SetActive(true);
+					Panel_Password.SetActive(true);
+					
+					GameObject.Find ("AccountField").GetComponent<InputField>().text = string.Empty;
+					GameObject.Find ("PasswordField").GetComponent<InputField>().text = string.Empty;	
+					IncorrectID.GetComponent<Renderer>().enabled = true;
+					
+					BtnOK.GetComponent<Renderer>().enabled = true;	
+					BtnOK.GetComponent<Collider2D>().enabled = true;
+					print("No student");
+				}
 			}
 			else
 			{				
@@ -366,6 +383,13 @@ public class BtnSignIn : MonoBehaviour {
 		else
 		{
 			Msg = "Connecting failed!";				
+			
+			Panel_Account.SetActive(true);
+			Panel_Password.SetActive(true);
+			
+			ServerError.GetComponent<Renderer>().enabled = true;
+			BtnOK.GetComponent<Renderer>().enabled = true;	
+			BtnOK.GetComponent<Collider2D>().enabled = true;		
 		}
 		print(Msg);
 		
@@ -376,6 +400,8 @@ public class BtnSignIn : MonoBehaviour {
 		CurItemIdx = idx;
 		PlayerPrefs.SetString("member_id", StudInfoList[CurItemIdx].member_id);
 		PlayerPrefs.SetString("student_id", StudInfoList[CurItemIdx].student_id);		
+		PlayerPrefs.SetString("LEARNING_SERIES_NO", StudInfoList[CurItemIdx].series);
+		PlayerPrefs.SetInt("CODE_LEVEL", StudInfoList[CurItemIdx].level);
 	}
 	public void Menu_Select()
 	{		
@@ -395,8 +421,8 @@ public class BtnSignIn : MonoBehaviour {
 		
 		string loginURL = LoginURL + 
 							"?User_ID=" + id + 
-							"&Password=" + pwd + 
-							"&CheckKey=" + checkKey;
+							"&Password=" + System.Uri.EscapeDataString(pwd) + 
+							"&CheckKey=" + System.Uri.EscapeDataString(checkKey);
 		
 		Debug.Log(LoginURL);
 		
@@ -522,6 +548,8 @@ public class BtnSignIn : MonoBehaviour {
 		{
 			Msg = "Connecting failed!";
 			
+			Panel_Account.SetActive(true);
+			Panel_Password.SetActive(true);
 			
 			ServerError.GetComponent<Renderer>().enabled = true;
 			BtnOK.GetComponent<Renderer>().enabled = true;	

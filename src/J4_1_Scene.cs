@@ -578,8 +578,9 @@ public class J4_1_Scene : Scene
 		Stoke.transform.localScale = scale;
 		
 		PlayQuizSound(CurQuizIdx, 1.0f);
-		// Sets the Animator's speed to the clip length in seconds.
-		DelayObj.GetComponent<Animator>().speed = QuizSoundList[CurQuizIdx].length;
+		// Animator speed 1/length stretches the delay clip by the word sound's length, so a longer
+		// sound waits longer.
+		DelayObj.GetComponent<Animator>().speed = 1.0f / QuizSoundList[CurQuizIdx].length;
 		DelayObj.GetComponent<Animator>().Play("DelayObj");
 		
 		CVD.GetComponent<J4_1_CVD>().ChangeToHappySpriteList();
@@ -660,9 +661,10 @@ public class J4_1_Scene : Scene
 			temp2.Add(WordList[i]);
 		}
 		
-		// Each of the nine slots takes a random remaining word, which shuffles the layout.
+		// Each of the nine slots takes a random remaining word, which shuffles the layout; slots
+		// past the last word stay empty.
 		for(int j = 0; j < 3; j++){
-			for(int i = 0; i < 3; i++){
+			for(int i = 0; i < 3 && temp2.Count > 0; i++){
 				int rand = Random.Range(0,temp2.Count);
 				print("idx = " + rand);
 				GameObject t = temp2[rand];

@@ -484,7 +484,7 @@ public class J4_2_Scene : Scene {
 
 		string curstr = QuizStringList [Icon0Idx];
 		// Spaces, brackets, dots and hyphens get no bubble. Such characters are added
-		// automatically when typed, or not at all.
+		// automatically when the letter before them is typed.
 		curstr = Regex.Replace(curstr, "[ ().-]+", string.Empty);
 
 		// The word needs no more letters than there are bubble children, or the random pick draws
@@ -607,21 +607,14 @@ public class J4_2_Scene : Scene {
 		else {
 			DrawLine(Bubble);
 
+			// Spaces, brackets, dots and hyphens have no bubble: each one that comes next is added by
+			// itself, before the word is checked, so a word may also end with one.
+			while(CurString.Length < QuizString.Length && " ().-".IndexOf(QuizString[CurString.Length]) >= 0){
+				CurString += QuizString[CurString.Length];
+			}
+
 			if (CurString == QuizString) {
 				GuessRight();
-			}
-			else {
-				// 空格和破折号不需要选择，直接自动添加
-				// 必须要用if, 不能用while，因为有空格的字符串至少有两到三个空格
-				// 如果用while，以 a black man in the black hat 为例
-				// 输入b之后自动添加了空格，结果紧接着自动添加了 in the ... 将矛盾暴露出来
-				// 所以需要if在自动添加空格之后不再检测自动添加功能
-				if(CurString.Length < QuizString.Length && QuizString[CurString.Length] == ' '){
-					CurString += " ";
-				}
-				if(CurString.Length < QuizString.Length && QuizString[CurString.Length] == '-'){
-					CurString += "-";
-				}
 			}
 		}
 

@@ -24,12 +24,16 @@ public static class Play
 	}
 
 	// Opens a scene with these saved preferences, as if the player had come from the one before.
-	public static void Open(string scene, params (string key, object value)[] prefs)
+	public static void Open(string scene, params (string key, object value)[] prefs) { Open(scene, null, prefs); }
+
+	// The same, with the scene's inspector data changed by edit before its first frame.
+	public static void Open(string scene, Action edit, params (string key, object value)[] prefs)
 	{
 		Host.Reset();
 		Console.Clear();
 		foreach ((string key, object value) in prefs) { Host.Prefs[key] = value; }
 		Host.Load(scene);
+		edit?.Invoke();
 		Host.Frame();
 	}
 

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.Hosting;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -23,17 +25,19 @@ public class SignInTests
 		Assert.Equal("SignIn", Play.Scene);
 	}
 
-	[Fact]
-	public void J1_StudentOfThisSeriesSignsInWithTheV1Server()
+	[Theory]
+	[InlineData("S1001", "pass1001")]
+	[InlineData("S1003", "pa&ss+1003")]
+	public void J1_StudentOfThisSeriesSignsInWithTheV1Server(string account, string password)
 	{
 		using (new Server()) {
-			SignIn("S1001", "pass1001");
+			SignIn(account, password);
 			Assert.True(Play.Shown("ConnectingMsg"));
 			Assert.Null(GameObject.Find("Panel_Account"));
 			Play.Do("wait 0.1");
 			Assert.Equal("GameSelect", Play.Scene);
-			Assert.Equal("S1001", Play.Pref("Account"));
-			Assert.Equal("pass1001", Play.Pref("Password"));
+			Assert.Equal(account, Play.Pref("Account"));
+			Assert.Equal(password, Play.Pref("Password"));
 			Assert.Equal("S", Play.Pref("identity"));
 			Assert.Equal("E", Play.Pref("LEARNING_SERIES_NO"));
 			Assert.Equal(4, Play.Pref("CODE_LEVEL"));
@@ -44,6 +48,7 @@ public class SignInTests
 	[Theory]
 	[InlineData("S1002", "pass1002", "Incorrect ID")]
 	[InlineData("S1001", "wrong", "Incorrect ID")]
+	[InlineData("S1001", "abc", "Incorrect ID")]
 	[InlineData("B3001", "home3001", "Incorrect ID_Parent")]
 	public void V1RefusalsShowWhyAndEmptyTheFields(string account, string password, string message)
 	{
@@ -76,6 +81,25 @@ public class SignInTests
 			Play.Do("wait 0.1");
 			Assert.True(Play.Shown("Server Error"));
 			Assert.True(Play.Shown("Btn_OK"));
+			Assert.NotNull(GameObject.Find("Panel_Account"));
+			Assert.Equal("SignIn", Play.Scene);
+		}
+	}
+
+	[Fact]
+	public void UnreachableStudentListShowsServerError()
+	{
+		using (Server server = new Server(running: false)) {
+			WebApplication app = WebApplication.Create();
+			app.Urls.Add(server.Url);
+			app.MapGet("/Base/MisLogin", () => "{\"error\":0,\"errortip\":\"ok\",\"result\":{\"member_id\":\"5001\",\"token\":\"t\",\"identity\":\"parent\"}}");
+			app.Start();
+			SignIn("13800000001", "1111");
+			Play.Do("wait 0.2");
+			app.StopAsync().Wait();
+			Assert.True(Play.Shown("Server Error"));
+			Assert.True(Play.Shown("Btn_OK"));
+			Assert.NotNull(GameObject.Find("Panel_Account"));
 			Assert.Equal("SignIn", Play.Scene);
 		}
 	}
@@ -83,6 +107,8 @@ public class SignInTests
 	[Theory]
 	[InlineData("20000000001")]
 	[InlineData("T0001")]
+	[InlineData("T")]
+	[InlineData("")]
 	public void AccountsThatAreNotMobileNumbersGoToTheV1Server(string account)
 	{
 		using (new Server()) {
@@ -120,8 +146,10 @@ public class SignInTests
 			Assert.Equal(new[] { "Dan", "Eve" }, Play.Get<Dropdown>("Dropdown").options);
 			Assert.Null(GameObject.Find("SignIn"));
 			Assert.True(Play.Shown("Btn_Start"));
+			Assert.Equal(4, Play.Pref("CODE_LEVEL"));
 			Play.Do("select NameList 1");
 			Assert.Equal("70003", Play.Pref("student_id"));
+			Assert.Equal(5, Play.Pref("CODE_LEVEL"));
 			Assert.True(Play.Get<Collider2D>("Btn_Start").enabled);
 			Play.Do("click Btn_Start");
 			Assert.Equal("GameSelect", Play.Scene);
@@ -140,11 +168,13 @@ public class SignInTests
 		}
 	}
 
-	[Fact]
-	public void RefusedStudentListShowsIncorrectId()
+	[Theory]
+	[InlineData("13800000003", "3333")]
+	[InlineData("13800000004", "4444")]
+	public void RefusedOrEmptyStudentListShowsIncorrectId(string account, string password)
 	{
 		using (new Server()) {
-			SignIn("13800000003", "3333");
+			SignIn(account, password);
 			Play.Do("wait 0.2");
 			AssertRefused("Incorrect ID");
 		}

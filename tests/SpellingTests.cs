@@ -6,9 +6,9 @@ using Xunit;
 // J9 bubble spelling and J10 ball spelling, with the masking and typing rules they share.
 public class SpellingTests
 {
-	static J4_2_Scene Bubbles(int level)
+	static J4_2_Scene Bubbles(int level, System.Action edit = null)
 	{
-		Play.Open("J4_2", ("Account", "A2001"), ("VIP", 1), ("GameID", "J4_2"), ("CurLevel", level));
+		Play.Open("J4_2", edit, ("Account", "A2001"), ("VIP", 1), ("GameID", "J4_2"), ("CurLevel", level));
 		Play.Do("wait 3.2");
 		return Play.Get<J4_2_Scene>("Scene");
 	}
@@ -109,6 +109,15 @@ public class SpellingTests
 		Assert.Equal("1", Play.Text("LevelNum"));
 		TapBubbles("ice");
 		Assert.Equal("ice-", scene.GetCurString());
+	}
+
+	[Fact]
+	public void DotsAndBracketsAreTypedBySelvesToo()
+	{
+		Bubbles(0, () => Play.Get<J4_2_Scene>("Scene").QuizStringList[0] = Play.Get<J4_2_Scene>("Scene").UnitList[0].LevelList[0].Icon0 = "mr. red (hat)");
+		TapBubbles("mrredhat");
+		Assert.Equal("mr. red (hat)", Play.Text("QuizStr"));
+		Assert.Equal(1, Play.Get<CoinNum>("Num0").CurCount);
 	}
 
 	[Fact]

@@ -6,9 +6,9 @@ using Xunit;
 // J8 word search (and the level completion and timer rules it runs through).
 public class WordSearchTests
 {
-	static J4_1_Scene Start(int level = 0)
+	static J4_1_Scene Start(int level = 0, System.Action edit = null)
 	{
-		Play.Open("J4_1", ("Account", "A2001"), ("VIP", 1), ("GameID", "J4_1"), ("CurLevel", level));
+		Play.Open("J4_1", edit, ("Account", "A2001"), ("VIP", 1), ("GameID", "J4_1"), ("CurLevel", level));
 		Play.Do("wait 2.5");
 		return Play.Get<J4_1_Scene>("Scene");
 	}
@@ -72,5 +72,15 @@ public class WordSearchTests
 		Play.Do("wait 1.6");
 		Assert.True(scene.bPickable);
 		Assert.Equal(answer, scene.AnsString);
+	}
+
+	[Fact]
+	public void LevelOfFewerThanNineWordsStarts()
+	{
+		J4_1_Scene scene = Start(0, () => Play.Get<J4_1_Scene>("Scene").UnitList[0].LevelList[0].Icons = new[] { "cat", "dog", "sun", "pen" });
+		Assert.Equal(4, Host.Objects.Count(o => o.GetComponent<Word>() != null));
+		Assert.Equal(108, Play.Obj("CellGroup").transform.childCount);
+		Trace(scene.AnsString);
+		Assert.Single(Play.All("Stroke(Clone)"));
 	}
 }
