@@ -609,6 +609,12 @@ public class J4_3_Scene : Scene {
 		CurString += s;
 		bool bGuessWrong = false;
 		bool bGuessRight = false;
+		// Spaces, brackets, dots and hyphens never appear on a ball (GenBalls strips them), so each
+		// one that comes next is filled in at once, before the word is checked, so a word may also
+		// end with one.
+		while ( CurString.Length < cs.Length && " ().-".IndexOf(cs[CurString.Length]) >= 0 ) {
+			CurString += cs[CurString.Length];
+		}
 		// Each popped letter is checked against the prefix of the answer of the same length, so a
 		// wrong letter is caught as soon as it is added. The Substring call needs CurString to be
 		// no longer than the answer, which holds because the word is finished when the lengths
@@ -621,17 +627,6 @@ public class J4_3_Scene : Scene {
 		else if ( CurString == cs) {
 			bGuessRight = true;
 			GuessRight();
-		}
-		else {
-			// Spaces and hyphens never appear on a ball (GenBalls strips them), so they are filled
-			// in as soon as the player reaches them. The space check runs first so that a space
-			// followed by a hyphen is also filled in.
-			if ( CurString.Length < cs.Length && cs[CurString.Length] == ' ' ) {
-				CurString += " ";
-			}
-			if ( CurString.Length < cs.Length && cs[CurString.Length] == '-' ) {
-				CurString += "-";
-			}
 		}
 		print ("CurString = " + CurString);
 

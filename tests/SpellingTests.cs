@@ -13,9 +13,9 @@ public class SpellingTests
 		return Play.Get<J4_2_Scene>("Scene");
 	}
 
-	static J4_3_Scene Balls(int level)
+	static J4_3_Scene Balls(int level, System.Action edit = null)
 	{
-		Play.Open("J4_3", ("Account", "A2001"), ("VIP", 1), ("GameID", "J4_3"), ("CurLevel", level));
+		Play.Open("J4_3", edit, ("Account", "A2001"), ("VIP", 1), ("GameID", "J4_3"), ("CurLevel", level));
 		Play.Do("click Btn_Start");
 		return Play.Get<J4_3_Scene>("Scene");
 	}
@@ -117,6 +117,10 @@ public class SpellingTests
 		Bubbles(0, () => Play.Get<J4_2_Scene>("Scene").QuizStringList[0] = Play.Get<J4_2_Scene>("Scene").UnitList[0].LevelList[0].Icon0 = "mr. red (hat)");
 		TapBubbles("mrredhat");
 		Assert.Equal("mr. red (hat)", Play.Text("QuizStr"));
+		Assert.Equal(1, Play.Get<CoinNum>("Num0").CurCount);
+		Balls(0, () => Play.Get<J4_3_Scene>("Scene").QuizStringList[2] = Play.Get<J4_3_Scene>("Scene").UnitList[0].LevelList[0].Icon0 = "mr. lee");
+		TapBalls("mrlee");
+		Assert.Equal("mr. lee", Shown());
 		Assert.Equal(1, Play.Get<CoinNum>("Num0").CurCount);
 	}
 
