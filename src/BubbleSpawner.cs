@@ -41,7 +41,7 @@ public class BubbleSpawner : Spawner {
 
     public override void Spawn()
     {
-        GameObject bubble = (GameObject)Object.Instantiate(BubbleObj);
+        GameObject bubble = Object.Instantiate(BubbleObj);
         Vector3 pos = transform.position;
         pos.x = Random.Range(pos.x - range, pos.x + range);
         bubble.transform.position = pos;

@@ -41,7 +41,7 @@ public class DropPieces : MonoBehaviour {
             {
                 int idx = Random.Range(0, PieceList.Length);
 
-                GameObject obj = (GameObject)Object.Instantiate(PieceList[idx]);
+                GameObject obj = Object.Instantiate(PieceList[idx]);
                 
                 float offset_x = Random.Range(-Distance, Distance);
 

@@ -403,7 +403,7 @@ public class J4_1_Scene : Scene
 	{
 		for (int i = 0; i < 9; i++) {
 			for (int j = 0; j < 12; j++) {
-				GameObject cell = (GameObject)Instantiate(CellObj);	
+				GameObject cell = Instantiate(CellObj);	
 				Vector3 Pos = CellInitPos;
 				Pos.x += CellOffset.x*j;
 				Pos.y -= CellOffset.y*i;
@@ -566,7 +566,7 @@ public class J4_1_Scene : Scene
 		print("QuizCount = " + QuizCount);		
 		CurString = string.Empty;
 		
-		GameObject Stoke = (GameObject)Instantiate(StrokeObj);
+		GameObject Stoke = Instantiate(StrokeObj);
 		Stoke.transform.position = WordList[CurWordIdx].transform.position;
 		
 		// The strike line is 1.2 times the width of the word picture it crosses.

@@ -389,7 +389,7 @@ public class J4_3_Scene : Scene {
 		GameObject.Find ("Spider").GetComponent<Spider> ().ChangeToWalkSpriteList ();
 		// Animator speed 1/Time makes one cycle of the spider's clip take the level's time in
 		// seconds, as long as the clip is one second long.
-		GameObject.Find ("Spider").GetComponent<Animator> ().speed = 1.0f / (float)li.Time;
+		GameObject.Find ("Spider").GetComponent<Animator> ().speed = 1.0f / li.Time;
 	}
 
 	void ModifyQuizStringObj() {
@@ -778,7 +778,7 @@ public class J4_3_Scene : Scene {
 		float previousWidth = 0.0f;
 		List<GameObject> list = new List<GameObject>();
 		for (int i = 0; i < Word.Length; ++i) {
-			GameObject LetterObj = Instantiate (ChildObj) as GameObject;
+			GameObject LetterObj = Instantiate (ChildObj);
 			
 			int idx;
 			if ( Word[i] == ' ') {
@@ -803,10 +803,10 @@ public class J4_3_Scene : Scene {
 				idx = 58;
 			}
 			else if ( Word[i] < 'a' ) {
-				idx = ((int)Word[i])-65;
+				idx = Word[i] - 'A';
 			}
 			else {
-				idx = ((int)Word[i])-97 + 26;
+				idx = Word[i] - 'a' + 26;
 			}
 			LetterObj.GetComponent<SpriteRenderer>().sprite = LetterSpriteList[idx];
 			

@@ -173,13 +173,13 @@ public class LevelSelectScene : Scene
                 GameObject GO;
                 if (LevelIdx <= LastLevel)					//如位置<=LastLevel則為彩色按鈕可以按入到下一關
                 {
-                    GO = Instantiate(LevelButton) as GameObject;
+                    GO = Instantiate(LevelButton);
                     GO.GetComponent<Collider2D>().enabled = true;
                     GO.GetComponent<SpriteRenderer>().sprite = ButtonSpriteList[i % ButtonSpriteList.Length];
                 }
                 else//如為位置>LastLevel則為灰色按鈕無法按入到下一關
                 {
-                     GO = Instantiate(LevelButton_Gray) as GameObject;
+                     GO = Instantiate(LevelButton_Gray);
                 }
                 //生成等級圖片
                 Vector3 OL_Scale = GO.transform.localScale;//lavel生成圖片的大小
@@ -264,7 +264,7 @@ public class LevelSelectScene : Scene
                     Dictionary<string, object> result = (dict["result"] as Dictionary<string, object>);
                     if (result["list"].ToString().ToUpper() != "FALSE")
                     {
-                        List<System.Object> list = (System.Collections.Generic.List<System.Object>)result["list"];
+                        List<object> list = (List<object>)result["list"];
                         Dictionary<string, object> first = list[0] as Dictionary<string, object>;
                         if(first["trajectory_playtype"].ToString() == GameID)
                         {
@@ -353,7 +353,7 @@ public class LevelSelectScene : Scene
                 if(errors["error"].ToString() == "10200")
                 {
                     Dictionary<string, object> values = (dict["values"] as Dictionary<string, object>);
-                    List<System.Object> list = (System.Collections.Generic.List<System.Object>)values["value"];
+                    List<object> list = (List<object>)values["value"];
                     Dictionary<string, object> first = list[0] as Dictionary<string, object>;
                     if (first["ACCOUNT"].ToString() == Account && first["GAME_ID"].ToString() == GameID)
                     {
