@@ -11,7 +11,7 @@ public class Btn_Sound : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// A missing "PlaySound" key counts as on, so sound starts enabled on first run.
-		bool b = PlayerPrefs.GetInt ("PlaySound", 1) == 1 ? true : false;
+		bool b = PlayerPrefs.GetInt ("PlaySound", 1) == 1;
 
 		GetComponent<Image> ().sprite = b ? SpritePlay : SpriteStop;
 
@@ -25,7 +25,7 @@ public class Btn_Sound : MonoBehaviour {
 
 	public void OnMouseDown(){
 		// Reads the saved flag, not the icon, so the toggle follows the stored choice.
-		bool b = (PlayerPrefs.GetInt ("PlaySound", 1) == 1 ? true : false);
+		bool b = PlayerPrefs.GetInt ("PlaySound", 1) == 1;
 
 		b = !b;
 

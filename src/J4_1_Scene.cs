@@ -451,8 +451,7 @@ public class J4_1_Scene : Scene
 
 
 
-		bool bRow;
-		bRow = Random.Range(0,2) == 0 ? true : false;
+		bool bRow = Random.Range(0,2) == 0;
 		// Words longer than 9 letters cannot fit in a 9-row column, so they go in a row.
 		if (AnsString.Length > 9) {
 			bRow = true;

@@ -549,7 +549,7 @@ public class J4_2_Scene : Scene {
 	}
 
 	public GameObject GenText(string str, Vector3 pos, Color c) {
-		bool letterUpperCase = li.Type == 0 ? true : false;
+		bool letterUpperCase = li.Type == 0;
 		GameObject go = ST_Util.MakeWord (WordObj, LetterObj, str, LetterSpriteList, c, lowCaseOffset:0f, blankOffset:0f, letterUpperCase:letterUpperCase);
 		go.transform.position = new Vector3 (pos.x, pos.y, go.transform.position.z);
 
@@ -702,7 +702,7 @@ public class J4_2_Scene : Scene {
 		// 否则随机隐去左半部分或右半部分
 		if (li.Type == 0) {
 			int SpaceIdx = curstr.IndexOf (" ");
-			bool IsBlankIdx = (Random.Range(0, 2) == 0) ? true : false;
+			bool IsBlankIdx = Random.Range(0, 2) == 0;
 			int BeginIdx = 0;
 			int EndIdx = curstr.Length;
 			if(SpaceIdx == -1) {

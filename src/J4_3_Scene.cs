@@ -421,7 +421,7 @@ public class J4_3_Scene : Scene {
 		StringBuilder sb = new StringBuilder (iqs);
 		if (li.Type == 0) {
 			int idxSpace = iqs.IndexOf(" ");
-			bool bLastSpace = Random.Range (0, 2) == 0 ? true : false;
+			bool bLastSpace = Random.Range (0, 2) == 0;
 			
 			int bIdx = 0;
 			int bCount = iqs.Length;
@@ -564,7 +564,7 @@ public class J4_3_Scene : Scene {
 
 	public GameObject GenText(string str, Vector3 pos, Color c) {
 		// Type 0 words are two halves split by a space, so they are shown in two rows.
-		bool bTwoRows = (li.Type == 0) ? true : false;
+		bool bTwoRows = li.Type == 0;
 		GameObject obj = ST_Util.MakeWord (WordObj, LetterObj, str, LetterSpriteList, c, bTwoRows:bTwoRows);
 
 		obj.transform.position = new Vector3 (pos.x, pos.y, obj.transform.position.z);
