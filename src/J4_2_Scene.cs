@@ -145,10 +145,8 @@ public class J4_2_Scene : Scene {
 		// 4. AnsStr
 		// 5. BK
 
-		int Icon0Idx = GetQuizSpriteIdx (li.Icon0);
-		// The local copy shadows the field; this line is what stores the index for later calls. If
-		// the word is not in QuizStringList the index is -1 and the sprite lookups below fail.
-		this.Icon0Idx = Icon0Idx;
+		// If the word is not in QuizStringList the index is -1 and the sprite lookups below fail.
+		Icon0Idx = GetQuizSpriteIdx (li.Icon0);
 
 		Num0 = GameObject.Find("Num0");
 		// 确定数量

@@ -510,8 +510,7 @@ public class J4_3_Scene : Scene {
 			Destroy(AnsZone.transform.GetChild(0).gameObject);
 		}
 		GameObject obj = MakeWord (WordObj, LetterObj, str, LetterSpriteList, mainColor, PreColorIdx, subColor, 0.1f, 0.0f);
-		Vector3 pos = AnsZone.transform.position;
-		obj.transform.position = pos;
+		obj.transform.position = AnsZone.transform.position;
 		obj.transform.SetParent (AnsZone.transform);
 	}
 
@@ -634,8 +633,7 @@ public class J4_3_Scene : Scene {
 			// CurQuizWord keeps the hidden pattern from ModifyQuizStringObj with the typed prefix
 			// written over it; MakeQuizWord then colours the first CurString.Length letters
 			// differently from the rest.
-			string tmp = CurQuizWord;
-			StringBuilder sb = new StringBuilder (tmp);
+			StringBuilder sb = new StringBuilder (CurQuizWord);
 			for (int i = 0; i < CurString.Length; ++i) {
 				sb [i] = CurString [i];
 			}

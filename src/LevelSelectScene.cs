@@ -142,8 +142,7 @@ public class LevelSelectScene : Scene
         int CurLevelNum = 25;		//目前關卡數
         UnityEngine.MonoBehaviour.print("GameIdx = " + GameIdx + "  CurUnit = " + NextUnit);
         CurLevelNum = GameUnitList[GameIdx].UnitLevelCount[NextUnit];
-        float fValue = Mathf.Sqrt(CurLevelNum);
-        UnitIdxCol = (int)fValue;
+        UnitIdxCol = (int)Mathf.Sqrt(CurLevelNum);
         UnitIdxRow = UnitIdxCol;
         if (UnitIdxRow * UnitIdxCol < CurLevelNum)			//如果長寬推估完按鈕數量不足該分組的關卡數量
         {
