@@ -139,12 +139,6 @@ public class J4_2_Scene : Scene {
 		Timer.GetComponent<Timer>().enabled = (li.Time > 0);
 		Timer.GetComponent<Text>().enabled = (li.Time > 0);
 	
-		// 1. Icon0
-		// 2. Num0
-		// 3. QuizStr
-		// 4. AnsStr
-		// 5. BK
-
 		// If the word is not in QuizStringList the index is -1 and the sprite lookups below fail.
 		Icon0Idx = GetQuizSpriteIdx (li.Icon0);
 
@@ -167,9 +161,6 @@ public class J4_2_Scene : Scene {
 		AnsStrObj = GameObject.Find("AnswerStr");
 		AnsStrObj.GetComponent<Text>().text = li.Icon0;
 		QuizStrObj = GameObject.Find("QuizStr");
-
-		// 6. Cracks
-		// 7. CVD
 
 		audios = GetComponents<AudioSource>();
 
