@@ -504,8 +504,8 @@ public class J4_1_Scene : Scene
 		float LetterHeight = Letter.GetComponent<SpriteRenderer>().bounds.size.y;
 		Vector3 scale = Letter.transform.localScale;
 		// Scales the letter to 80% of the cell's height, taking its current scale into account.
-		float temp = CellHeight*0.8f/LetterHeight*scale.x;
-		Letter.transform.localScale = new Vector3(temp, temp, 1);
+		float LetterScale = CellHeight*0.8f/LetterHeight*scale.x;
+		Letter.transform.localScale = new Vector3(LetterScale, LetterScale, 1);
 		
 		float LetterWidth = Letter.GetComponent<SpriteRenderer>().bounds.size.x;
 		Vector3 pos = Letter.transform.localPosition;
@@ -565,16 +565,16 @@ public class J4_1_Scene : Scene
 		print("QuizCount = " + QuizCount);		
 		CurString = string.Empty;
 		
-		GameObject Stoke = Instantiate(StrokeObj);
-		Stoke.transform.position = WordList[CurWordIdx].transform.position;
+		GameObject Stroke = Instantiate(StrokeObj);
+		Stroke.transform.position = WordList[CurWordIdx].transform.position;
 		
 		// The strike line is 1.2 times the width of the word picture it crosses.
-		float StokeScaleWidth = ST_Util.GetMaxBounds(WordList[CurWordIdx]).size.x*1.2f;
-		float OriStrokeWidth = Stoke.GetComponent<SpriteRenderer>().bounds.size.x;
-		float s = StokeScaleWidth/OriStrokeWidth;
-		Vector3 scale = Stoke.transform.localScale;
+		float StrokeScaleWidth = ST_Util.GetMaxBounds(WordList[CurWordIdx]).size.x*1.2f;
+		float OriStrokeWidth = Stroke.GetComponent<SpriteRenderer>().bounds.size.x;
+		float s = StrokeScaleWidth/OriStrokeWidth;
+		Vector3 scale = Stroke.transform.localScale;
 		scale.x = scale.x*s;
-		Stoke.transform.localScale = scale;
+		Stroke.transform.localScale = scale;
 		
 		PlayQuizSound(CurQuizIdx, 1.0f);
 		// Animator speed 1/length stretches the delay clip by the word sound's length, so a longer
@@ -614,25 +614,25 @@ public class J4_1_Scene : Scene
 	/// </summary>
 	void FillWordArea()
 	{
-		float Right = -3.5f;
-		float Left = 9;
+		float Left = -3.5f;
+		float Right = 9;
 		float Up = -5;
 		float Down = -7.75f;
 		
 		float h = (Up - Down)/3;
-		float w = (Left - Right)/3;
+		float w = (Right - Left)/3;
 		
-		float mostSmallScale = 1.0f;
+		float SmallestScale = 1.0f;
 		for(int i = 0; i < CurQuizIdxList.Count; i++){
 			string text = GetQuizString(CurQuizIdxList[i]).ToUpper();
-			GameObject temp = ST_Util.MakeWord(WordObj,LetterObj,text,LetterSpriteList,Color.white);
+			GameObject word = ST_Util.MakeWord(WordObj,LetterObj,text,LetterSpriteList,Color.white);
 			
-			temp.AddComponent<Word>();
-			temp.GetComponent<Word>().text = text;
+			word.AddComponent<Word>();
+			word.GetComponent<Word>().text = text;
 			
-			temp.name = text;
+			word.name = text;
 			
-			Bounds b = ST_Util.GetRenderBounds(temp);
+			Bounds b = ST_Util.GetRenderBounds(word);
 			float CellRatio = w/h;
 			float WordRatio = b.size.x/b.size.y;
 			float scale = 1.0f;
@@ -643,32 +643,32 @@ public class J4_1_Scene : Scene
 				scale = h/b.size.y;
 			}
 			scale *= 0.9f;
-			if (scale < mostSmallScale) {
-				mostSmallScale = scale;
+			if (scale < SmallestScale) {
+				SmallestScale = scale;
 			}
-			temp.transform.localScale = new Vector3(scale,scale,1);
-			WordList.Add(temp);
+			word.transform.localScale = new Vector3(scale,scale,1);
+			WordList.Add(word);
 		}
 		
 		// Every word uses the smallest scale so all the words appear the same size.
 		for(int i = 0; i < WordList.Count; i++){
-			WordList[i].transform.localScale = new Vector3(mostSmallScale,mostSmallScale,1);
+			WordList[i].transform.localScale = new Vector3(SmallestScale,SmallestScale,1);
 		}
 		
-		List<GameObject> temp2 = new List<GameObject>();
+		List<GameObject> RemainWords = new List<GameObject>();
 		for(int i = 0; i < WordList.Count; i++){
-			temp2.Add(WordList[i]);
+			RemainWords.Add(WordList[i]);
 		}
 		
 		// Each of the nine slots takes a random remaining word, which shuffles the layout; slots
 		// past the last word stay empty.
 		for(int j = 0; j < 3; j++){
-			for(int i = 0; i < 3 && temp2.Count > 0; i++){
-				int rand = Random.Range(0,temp2.Count);
+			for(int i = 0; i < 3 && RemainWords.Count > 0; i++){
+				int rand = Random.Range(0,RemainWords.Count);
 				print("idx = " + rand);
-				GameObject t = temp2[rand];
-				t.transform.position = new Vector3(Right + w/2 + i*w, Up - h/2 - j*h, 0);
-				temp2.RemoveAt(rand);
+				GameObject t = RemainWords[rand];
+				t.transform.position = new Vector3(Left + w/2 + i*w, Up - h/2 - j*h, 0);
+				RemainWords.RemoveAt(rand);
 				
 			}
 		}
