@@ -691,35 +691,34 @@ public class J4_2_Scene : Scene {
 		// 否则随机隐去左半部分或右半部分
 		if (li.Type == 0) {
 			int SpaceIdx = curstr.IndexOf (" ");
-			bool IsBlankIdx = Random.Range(0, 2) == 0;
+			bool bMaskFirstPart = Random.Range(0, 2) == 0;
 			int BeginIdx = 0;
-			int EndIdx = curstr.Length;
+			int MaskLength = curstr.Length;
 			if(SpaceIdx == -1) {
-				if(IsBlankIdx) {
+				if(bMaskFirstPart) {
 					BeginIdx = 0;
-					EndIdx = curstr.Length / 2;
+					MaskLength = curstr.Length / 2;
 				}
 				else {
 					BeginIdx = curstr.Length / 2;
-					// Here EndIdx is a length, not an end index, since the loop runs to BeginIdx +
-					// EndIdx. For example, with 7 letters it masks from 3, four characters.
-					EndIdx = curstr.Length - curstr.Length / 2;
+					// For example, with 7 letters it masks four characters from 3.
+					MaskLength = curstr.Length - curstr.Length / 2;
 				}
 			}
 			else {
-				if(IsBlankIdx) {
+				if(bMaskFirstPart) {
 					BeginIdx = 0;
-					EndIdx = SpaceIdx;
+					MaskLength = SpaceIdx;
 				}
 				else {
 					BeginIdx = SpaceIdx + 1;
 					// The length of the part after the first space. For example, in "red hat" the
 					// space is at index 3, and it masks from 4 with length 3.
-					EndIdx = curstr.Length - (SpaceIdx + 1);
+					MaskLength = curstr.Length - (SpaceIdx + 1);
 				}
 			}
 
-			for(int i = BeginIdx; i < BeginIdx + EndIdx; ++i){
+			for(int i = BeginIdx; i < BeginIdx + MaskLength; ++i){
 				sb[i] = '_';
 			}
 		}

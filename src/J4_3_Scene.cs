@@ -417,42 +417,42 @@ public class J4_3_Scene : Scene {
 		}
 
 
-		string iqs = QuizStringList [CurQuizIdx];
-		StringBuilder sb = new StringBuilder (iqs);
+		string QuizString = QuizStringList [CurQuizIdx];
+		StringBuilder sb = new StringBuilder (QuizString);
 		if (li.Type == 0) {
-			int idxSpace = iqs.IndexOf(" ");
-			bool bLastSpace = Random.Range (0, 2) == 0;
+			int idxSpace = QuizString.IndexOf(" ");
+			bool bMaskFirstPart = Random.Range (0, 2) == 0;
 			
-			int bIdx = 0;
-			int bCount = iqs.Length;
+			int BeginIdx = 0;
+			int MaskLength = QuizString.Length;
 			// Type 0 hides one half: with no space, a 5-letter word hides either indexes 0..1 (5/2
 			// = 2) or 2..4; with a space, either the part before it or the part after it.
 			if ( idxSpace == -1 ) {
-				if ( bLastSpace ) {
-					bIdx = 0;
-					bCount = iqs.Length/2;
+				if ( bMaskFirstPart ) {
+					BeginIdx = 0;
+					MaskLength = QuizString.Length/2;
 				}
 				else {
-					bIdx = iqs.Length/2;
-					bCount = iqs.Length - iqs.Length/2;
+					BeginIdx = QuizString.Length/2;
+					MaskLength = QuizString.Length - QuizString.Length/2;
 				}
 			}
-			else if ( bLastSpace ) {
-				bIdx = 0;
-				bCount = idxSpace;
+			else if ( bMaskFirstPart ) {
+				BeginIdx = 0;
+				MaskLength = idxSpace;
 			}
 			else {
-				bIdx = idxSpace+1;
-				bCount = iqs.Length - (idxSpace+1);
+				BeginIdx = idxSpace+1;
+				MaskLength = QuizString.Length - (idxSpace+1);
 			}
 			
-			for(int i = bIdx; i < bIdx+bCount; ++i) {
+			for(int i = BeginIdx; i < BeginIdx+MaskLength; ++i) {
 				sb[i] = '_';
 			}
 		}
 
 		if (li.Type == 1) {
-			string cleanStr = iqs;
+			string cleanStr = QuizString;
 			cleanStr = cleanStr.Replace(" ", string.Empty);
 			cleanStr = cleanStr.Replace("-", string.Empty);
 
@@ -462,7 +462,7 @@ public class J4_3_Scene : Scene {
 			List<int> possibleIdxToHide = new List<int> ();
 			// Candidates include every index, so a drawn space is skipped but still uses up one of
 			// the HideNum draws; fewer than HideNum letters can end up hidden.
-			for (int i = 0; i < iqs.Length; ++i) {
+			for (int i = 0; i < QuizString.Length; ++i) {
 				possibleIdxToHide.Add(i);
 			}
 			
@@ -476,20 +476,20 @@ public class J4_3_Scene : Scene {
 		}
 
 		if ( li.Type == 2 ) {
-			for(int i = 0; i < iqs.Length; ++i) {
+			for(int i = 0; i < QuizString.Length; ++i) {
 				if ( sb[i] != ' ' ) {
 					sb[i] = '_';
 				}
 			}
 		}
 
-		iqs = sb.ToString ();
+		QuizString = sb.ToString ();
 
-		print ("QuizString = " + iqs);
+		print ("QuizString = " + QuizString);
 
-		OriQuizWord = iqs;
-		CurQuizWord = iqs;
-		MakeQuizWord (iqs);
+		OriQuizWord = QuizString;
+		CurQuizWord = QuizString;
+		MakeQuizWord (QuizString);
 	}
 
 	void MakeQuizWord(string str, int PreColorIdx = -1) {
@@ -604,26 +604,26 @@ public class J4_3_Scene : Scene {
 	}
 
 	public void AddToCurString(string s, Vector3 BrokenHeartPos) {
-		string cs = QuizStringList [CurQuizIdx];
+		string QuizString = QuizStringList [CurQuizIdx];
 		CurString += s;
 		bool bGuessWrong = false;
 		bool bGuessRight = false;
 		// Spaces, brackets, dots and hyphens never appear on a ball (GenBalls strips them), so each
 		// one that comes next is filled in at once, before the word is checked, so a word may also
 		// end with one.
-		while ( CurString.Length < cs.Length && " ().-".IndexOf(cs[CurString.Length]) >= 0 ) {
-			CurString += cs[CurString.Length];
+		while ( CurString.Length < QuizString.Length && " ().-".IndexOf(QuizString[CurString.Length]) >= 0 ) {
+			CurString += QuizString[CurString.Length];
 		}
 		// Each popped letter is checked against the prefix of the answer of the same length, so a
 		// wrong letter is caught as soon as it is added. The Substring call needs CurString to be
 		// no longer than the answer, which holds because the word is finished when the lengths
 		// match.
-		if ( cs.Substring(0, CurString.Length) != CurString ) {
+		if ( QuizString.Substring(0, CurString.Length) != CurString ) {
 			bGuessWrong = true;
 			GuessWrong();
 			PlayBrokenHeart(BrokenHeartPos);
 		}
-		else if ( CurString == cs) {
+		else if ( CurString == QuizString) {
 			bGuessRight = true;
 			GuessRight();
 		}
@@ -695,16 +695,16 @@ public class J4_3_Scene : Scene {
 	}
 
 	string GetCorrectPreviousHalfString() {
-		string iqs = QuizStringList [CurQuizIdx];
-		int idxSpace = iqs.IndexOf(" ");
+		string QuizString = QuizStringList [CurQuizIdx];
+		int idxSpace = QuizString.IndexOf(" ");
 		if ( idxSpace == -1 ) {
-			iqs = iqs.Substring(0, iqs.Length/2);
+			QuizString = QuizString.Substring(0, QuizString.Length/2);
 		}
 		else {
-			iqs = iqs.Substring(0, idxSpace);
+			QuizString = QuizString.Substring(0, idxSpace);
 		}
 		
-		return iqs;
+		return QuizString;
 	}
 
 	public void GenBalls() {
@@ -737,24 +737,24 @@ public class J4_3_Scene : Scene {
 			Balls.transform.GetChild(i).GetChild(0).GetComponent<SpriteRenderer>().sprite = BallLetterList[rand];
 		}
 
-		List<int> bSelected = new List<int> ();
+		List<int> remainBall = new List<int> ();
 		for (int i = 0; i < Balls.transform.childCount; ++i) {
-			bSelected.Add(i);
+			remainBall.Add(i);
 		}
 
-		string cs = QuizStringList [CurQuizIdx];
+		string QuizString = QuizStringList [CurQuizIdx];
 		// Spaces, brackets, dots and hyphens are removed because each answer character gets its
-		// own ball. BallLetterList is indexed by cs[i] - 'a', so what remains must be lowercase
-		// a..z.
-		cs = Regex.Replace(cs, "[ ().-]+", string.Empty);
+		// own ball. BallLetterList is indexed by QuizString[i] - 'a', so what remains must be
+		// lowercase a..z.
+		QuizString = Regex.Replace(QuizString, "[ ().-]+", string.Empty);
 		// Each answer letter goes on a different randomly chosen ball; the remaining balls keep
 		// the random letters from the loop above. This needs at least as many balls as cleaned
 		// letters.
-		for (int i = 0; i < cs.Length; ++i) {
-			int r = bSelected[Random.Range(0, bSelected.Count)];
-			bSelected.Remove(r);
-			Balls.transform.GetChild(r).GetComponent<J4_3_Obj>().text = cs[i].ToString();
-			Balls.transform.GetChild(r).GetChild(0).GetComponent<SpriteRenderer>().sprite = BallLetterList[cs[i]-'a'];
+		for (int i = 0; i < QuizString.Length; ++i) {
+			int r = remainBall[Random.Range(0, remainBall.Count)];
+			remainBall.Remove(r);
+			Balls.transform.GetChild(r).GetComponent<J4_3_Obj>().text = QuizString[i].ToString();
+			Balls.transform.GetChild(r).GetChild(0).GetComponent<SpriteRenderer>().sprite = BallLetterList[QuizString[i]-'a'];
 		}
 
 		CurString = string.Empty;
