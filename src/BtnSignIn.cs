@@ -146,14 +146,14 @@ public class BtnSignIn : MonoBehaviour {
 			
 			print(loginReader.text);
 			
-			string XMLText = loginReader.text;
+			string json_str = loginReader.text;
 			
 			if(loginReader.text[0] != '{'){
 				print("first char of loginReader.text is null!");
-				XMLText = loginReader.text.Substring(1, loginReader.text.Length-1);
+				json_str = loginReader.text.Substring(1, loginReader.text.Length-1);
 			}			
 			
-			var dict = Json.Deserialize(XMLText) as Dictionary<string, object>;  
+			var dict = Json.Deserialize(json_str) as Dictionary<string, object>;  
 			
 			if(dict==null){
 				Debug.Log("dict = NULL");
@@ -242,14 +242,14 @@ public class BtnSignIn : MonoBehaviour {
 			
 			print(loginReader.text);
 			
-			string XMLText = loginReader.text;
+			string json_str = loginReader.text;
 			
 			if(loginReader.text[0] != '{'){
 				print("first char of loginReader.text is null!");
-				XMLText = loginReader.text.Substring(1, loginReader.text.Length-1);
+				json_str = loginReader.text.Substring(1, loginReader.text.Length-1);
 			}			
 			
-			var dict = Json.Deserialize(XMLText) as Dictionary<string, object>;  
+			var dict = Json.Deserialize(json_str) as Dictionary<string, object>;  
 			
 			if(dict==null){
 				Debug.Log("dict = NULL");
@@ -452,36 +452,36 @@ public class BtnSignIn : MonoBehaviour {
 				yield break;
 			}
 			
-			Dictionary<string,object> dict2 = dict["errors"] as Dictionary<string,object>;
+			Dictionary<string,object> errors = dict["errors"] as Dictionary<string,object>;
 			
 			
-			if(dict2["error"].ToString() == "10200")
+			if(errors["error"].ToString() == "10200")
 			{					
-				Dictionary<string,object> dict3 = dict["values"]  as Dictionary<string,object>;
+				Dictionary<string,object> values = dict["values"]  as Dictionary<string,object>;
 				
-				List<object> list = (List<object>)dict3["value"];
+				List<object> list = (List<object>)values["value"];
 				
-				Dictionary<string,object> dict4 = list[0] as Dictionary<string,object>;
+				Dictionary<string,object> first = list[0] as Dictionary<string,object>;
 				
-				string IDENTITY = dict4["identity"].ToString().ToUpper();
+				string IDENTITY = first["identity"].ToString().ToUpper();
 				
-				string LEARNING_SERIES_NO = dict4["LEARNING_SERIES_NO"].ToString().ToUpper();
+				string LEARNING_SERIES_NO = first["LEARNING_SERIES_NO"].ToString().ToUpper();
 				
 				PlayerPrefs.SetString("identity", IDENTITY);
 				
 				PlayerPrefs.SetString("LEARNING_SERIES_NO", LEARNING_SERIES_NO);
-				int CODE_LEVEL = int.Parse(dict4["CODE_LEVEL"].ToString());
+				int CODE_LEVEL = int.Parse(first["CODE_LEVEL"].ToString());
 				PlayerPrefs.SetInt("CODE_LEVEL", CODE_LEVEL);
 				
 				Msg += "IDENTITY : " + IDENTITY + "\n";				
 				Msg += "LEARNING_SERIES_NO : " + LEARNING_SERIES_NO + "\n";
 				Msg += "CODE_LEVEL : " + CODE_LEVEL + "\n";
-				Msg += "ACCOUNT : " + dict4["ACCOUNT"].ToString() + "\n";
-				Msg += "NAME : " + dict4["NAME"].ToString() + "\n";
-				Msg += "SCHOOL_NO : " + dict4["SCHOOL_NO"].ToString() + "\n";
-				Msg += "SCHOOL_NAME : " + dict4["SCHOOL_NAME"].ToString() + "\n";
-				Msg += "PHOTO : " + dict4["PHOTO"].ToString() + "\n";
-				Msg += "CLASS_NO : " + dict4["CLASS_NO"].ToString() + "\n";
+				Msg += "ACCOUNT : " + first["ACCOUNT"].ToString() + "\n";
+				Msg += "NAME : " + first["NAME"].ToString() + "\n";
+				Msg += "SCHOOL_NO : " + first["SCHOOL_NO"].ToString() + "\n";
+				Msg += "SCHOOL_NAME : " + first["SCHOOL_NAME"].ToString() + "\n";
+				Msg += "PHOTO : " + first["PHOTO"].ToString() + "\n";
+				Msg += "CLASS_NO : " + first["CLASS_NO"].ToString() + "\n";
 
 				if(IDENTITY=="P"){
 					
@@ -539,8 +539,8 @@ public class BtnSignIn : MonoBehaviour {
 				
 				BtnOK.GetComponent<Renderer>().enabled = true;	
 				BtnOK.GetComponent<Collider2D>().enabled = true;				
-				Msg += dict2["error"].ToString();	
-				Debug.Log("error: " + dict2["error"].ToString());
+				Msg += errors["error"].ToString();	
+				Debug.Log("error: " + errors["error"].ToString());
 			}
 			
 		}
