@@ -231,13 +231,13 @@ public class J4_2_Scene : Scene {
 	public override void SetLevelComplete() {
 		base.SetLevelComplete();
 
-		GameObject Text;
+		GameObject Popup;
 		if (CurLevel + 1 < GetLevelCount()) {
-			Text = GameObject.Find("LevelComplete");
+			Popup = GameObject.Find("LevelComplete");
 		} else {
-			Text = GameObject.Find("AllLevelCleared");
+			Popup = GameObject.Find("AllLevelCleared");
 		}
-		Text.GetComponent<Animation>().Play();
+		Popup.GetComponent<Animation>().Play();
 
 
 		PlayCheers();
@@ -532,9 +532,9 @@ public class J4_2_Scene : Scene {
 	public void DecreaseTime(int n, Vector3 pos) {
 		Timer.GetComponent<Timer>().Decrease (n);
 
-		GameObject MinusTimeObj = Instantiate(this.MinusTimeObj);
-		MinusTimeObj.transform.position = new Vector3(pos.x, pos.y + 2, MinusTimeObj.transform.position.z);
-		MinusTimeObj.GetComponent<Animation>().Play();
+		GameObject MinusTime = Instantiate(MinusTimeObj);
+		MinusTime.transform.position = new Vector3(pos.x, pos.y + 2, MinusTime.transform.position.z);
+		MinusTime.GetComponent<Animation>().Play();
 	}
 
 	public GameObject GenText(string str, Vector3 pos, Color c) {
