@@ -140,7 +140,7 @@ public class LevelSelectScene : Scene
         int UnitIdxRow = 5;			//初始: 目前一行幾顆按鈕
         int UnitIdxCol = 5;			//用來計算依CSV檔按鈕最多可以有幾行幾列排行
         int CurLevelNum = 25;		//目前關卡數
-        UnityEngine.MonoBehaviour.print("GameIdx = " + GameIdx + "  CurUnit = " + NextUnit);
+        print("GameIdx = " + GameIdx + "  CurUnit = " + NextUnit);
         CurLevelNum = GameUnitList[GameIdx].UnitLevelCount[NextUnit];
         UnitIdxCol = (int)Mathf.Sqrt(CurLevelNum);
         UnitIdxRow = UnitIdxCol;
@@ -164,7 +164,7 @@ public class LevelSelectScene : Scene
         //按鈕位置計算完畢，接下來開始產生按鈕
         int Count = 0;
         int LevelIdx =  GetStartLevelIdx(NextUnit);			//目前關卡位置
-        UnityEngine.MonoBehaviour.print("StartLevelIdx = " + LevelIdx);
+        print("StartLevelIdx = " + LevelIdx);
         for (int i = 0; i < UnitIdxRow; i++)				//先往下再往右
         {
             for (int j = 0; j < UnitIdxCol && Count < CurLevelNum; j++)			//總共要跑幾個關卡位置(Count)，往右探
@@ -219,7 +219,7 @@ public class LevelSelectScene : Scene
     IEnumerator GetGameDataAndGenLevelBtn2()
     {
         string Msg = "Connecting server to get last level of " + GameID;
-        UnityEngine.MonoBehaviour.print(Msg);
+        print(Msg);
 
         string member_id = PlayerPrefs.GetString("member_id", string.Empty);
         string token = PlayerPrefs.GetString("token", string.Empty);
@@ -228,7 +228,7 @@ public class LevelSelectScene : Scene
         string ServerName = "http://stuapi.example";
         string LoginURL = ServerName + "/Student/getTrajectory";
         string loginURL = LoginURL + "?member_id=" + member_id + "&student_id=" + student_id + "&token=" + token + "&playtype=" + GameID ;
-        UnityEngine.MonoBehaviour.print(LoginURL);
+        print(LoginURL);
 
         WWW loginReader = new WWW(loginURL);
         yield return loginReader;
@@ -236,16 +236,16 @@ public class LevelSelectScene : Scene
         ConnectingMsg.GetComponent<Renderer>().enabled = false;
         if (loginReader.error == null)
         {
-            UnityEngine.MonoBehaviour.print("Connecting success!");
+            print("Connecting success!");
 
             string json_str = loginReader.text;
             if (loginReader.text[0] != '{')
             {
-                UnityEngine.MonoBehaviour.print("first char of loginReader.text is null!");
+                print("first char of loginReader.text is null!");
                 json_str = loginReader.text.Substring(1, loginReader.text.Length - 1);
             }
 
-            UnityEngine.MonoBehaviour.print("json_str = " + json_str);
+            print("json_str = " + json_str);
             Dictionary<string, object> dict = MiniJSON.Json.Deserialize(json_str) as Dictionary<string, object>;
             if (dict == null)
             {
@@ -254,10 +254,10 @@ public class LevelSelectScene : Scene
             else
             {
                 string ErrorVal = dict["error"].ToString();
-                UnityEngine.MonoBehaviour.print("ErrorVal = " + ErrorVal);
+                print("ErrorVal = " + ErrorVal);
 
                 string errortip = dict["errortip"].ToString();
-                UnityEngine.MonoBehaviour.print("errortip = " + errortip);
+                print("errortip = " + errortip);
                 if(ErrorVal == "0")
                 {
                     Dictionary<string, object> result = (dict["result"] as Dictionary<string, object>);
@@ -268,14 +268,14 @@ public class LevelSelectScene : Scene
                         if(first["trajectory_playtype"].ToString() == GameID)
                         {
                             string GameData = first["trajectory_reason"].ToString();
-                            UnityEngine.MonoBehaviour.print("GameData = " + GameData);
+                            print("GameData = " + GameData);
                             dict = (MiniJSON.Json.Deserialize(GameData) as Dictionary<string, object>);
                             string Version = (string)dict["Version"];
                             int tmpLastLevel = (int)((long)dict["LastLevel"]);
 
-                            UnityEngine.MonoBehaviour.print("GAME_ID = " + first["trajectory_playtype"].ToString());
-                            UnityEngine.MonoBehaviour.print("Version = " + Version);
-                            UnityEngine.MonoBehaviour.print("Last level(Server) = " + tmpLastLevel);
+                            print("GAME_ID = " + first["trajectory_playtype"].ToString());
+                            print("Version = " + Version);
+                            print("Last level(Server) = " + tmpLastLevel);
 
                             if(tmpLastLevel > LastLevel)
                             {
@@ -285,22 +285,22 @@ public class LevelSelectScene : Scene
                             }
                             else if (tmpLastLevel < LastLevel)
                             {
-                                UnityEngine.MonoBehaviour.print("Current last level is bigger, save last level to server");
+                                print("Current last level is bigger, save last level to server");
                                 StartCoroutine(SaveGameData2());
                             }
 
                         }
                         else
                         {
-                            UnityEngine.MonoBehaviour.print("No server data for this game. (" + GameID + ")");
-                            UnityEngine.MonoBehaviour.print("Create new data on server for this game. (" + GameID + ")");
+                            print("No server data for this game. (" + GameID + ")");
+                            print("Create new data on server for this game. (" + GameID + ")");
                             StartCoroutine(SaveGameData2());
                         }
                     }
                     else
                     {
-                        UnityEngine.MonoBehaviour.print("No server data for this game. (" + GameID + ")");
-                        UnityEngine.MonoBehaviour.print("Create new data on server for this game. (" + GameID + ")");
+                        print("No server data for this game. (" + GameID + ")");
+                        print("Create new data on server for this game. (" + GameID + ")");
                         StartCoroutine(SaveGameData2());
                     }
                 }
@@ -308,7 +308,7 @@ public class LevelSelectScene : Scene
         }
         else
         {
-            UnityEngine.MonoBehaviour.print("Connecting failed!");
+            print("Connecting failed!");
             ServerError.GetComponent<Renderer>().enabled = true;
             BtnOK.GetComponent<Renderer>().enabled = true;
             BtnOK.GetComponent<Collider2D>().enabled = true;
@@ -320,7 +320,7 @@ public class LevelSelectScene : Scene
     IEnumerator GetGameDataAndGenLevelBtn()
     {
         string Msg = "Connecting server to get last level of " + GameID;
-        UnityEngine.MonoBehaviour.print(Msg);
+        print(Msg);
 
         string Account = PlayerPrefs.GetString("Account", string.Empty);
         string ServerName = Scene.GetServerName(Account);
@@ -334,7 +334,7 @@ public class LevelSelectScene : Scene
         ConnectingMsg.GetComponent<Renderer>().enabled = false;
         if (loginReader.error == null)
         {
-            UnityEngine.MonoBehaviour.print("Connecting success!");
+            print("Connecting success!");
             XMLParser xmlParser = new XMLParser();
             XMLNode xmlNode = xmlParser.Parse(loginReader.text);
             string json_str = xmlNode.GetValue("string>0>_text");
@@ -348,7 +348,7 @@ public class LevelSelectScene : Scene
             {
                 Dictionary<string, object> errors = (dict["errors"] as Dictionary<string, object>);
 
-                UnityEngine.MonoBehaviour.print("errors = " + errors["error"].ToString());
+                print("errors = " + errors["error"].ToString());
                 if(errors["error"].ToString() == "10200")
                 {
                     Dictionary<string, object> values = (dict["values"] as Dictionary<string, object>);
@@ -357,14 +357,14 @@ public class LevelSelectScene : Scene
                     if (first["ACCOUNT"].ToString() == Account && first["GAME_ID"].ToString() == GameID)
                     {
                         string GameData = first["STATUS"].ToString();
-                        UnityEngine.MonoBehaviour.print("GameData = " + GameData);
+                        print("GameData = " + GameData);
                         dict = (MiniJSON.Json.Deserialize(GameData) as Dictionary<string, object>);
                         string Version = (string)dict["Version"];
                         int tmpLastLevel = (int)((long)dict["LastLevel"]);
 
-                        UnityEngine.MonoBehaviour.print("GAME_ID = " + first["GAME_ID"].ToString());
-                        UnityEngine.MonoBehaviour.print("Version = " + Version);
-                        UnityEngine.MonoBehaviour.print("Last level(Server) = " + tmpLastLevel);
+                        print("GAME_ID = " + first["GAME_ID"].ToString());
+                        print("Version = " + Version);
+                        print("Last level(Server) = " + tmpLastLevel);
 
                         if (tmpLastLevel > LastLevel)
                         {
@@ -374,22 +374,22 @@ public class LevelSelectScene : Scene
                         }
                         else if (tmpLastLevel < LastLevel)
                         {
-                            UnityEngine.MonoBehaviour.print("Current last level is bigger, save last level to server");
+                            print("Current last level is bigger, save last level to server");
                             StartCoroutine(SaveGameData());
                         }
                     }
                 }
                 else if(errors["error"].ToString() == "10300")
                 {
-                    UnityEngine.MonoBehaviour.print("No server data for this game. (" + GameID + ")");
-                    UnityEngine.MonoBehaviour.print("Create new data on server for this game. (" + GameID + ")");
+                    print("No server data for this game. (" + GameID + ")");
+                    print("Create new data on server for this game. (" + GameID + ")");
                     StartCoroutine(SaveGameData());
                 }
             }
         }
         else
         {
-            UnityEngine.MonoBehaviour.print("Connecting failed!");
+            print("Connecting failed!");
             ServerError.GetComponent<Renderer>().enabled = true;
             BtnOK.GetComponent<Renderer>().enabled = true;
             BtnOK.GetComponent<Collider2D>().enabled = true;
@@ -401,7 +401,7 @@ public class LevelSelectScene : Scene
     IEnumerator DelGameData()
     {
         string Msg = "Connecting server to delete last level of " + GameID;
-        UnityEngine.MonoBehaviour.print(Msg);
+        print(Msg);
 
         string Account = PlayerPrefs.GetString("Account", string.Empty);
         string ServerName = Scene.GetServerName(Account);
@@ -413,7 +413,7 @@ public class LevelSelectScene : Scene
         yield return loginReader;
         if (loginReader.error == null)
         {
-            UnityEngine.MonoBehaviour.print("Connecting success!\n");
+            print("Connecting success!\n");
             XMLParser xmlParser = new XMLParser();
             XMLNode xmlNode = xmlParser.Parse(loginReader.text);
             string json_str = xmlNode.GetValue("string>0>_text");
@@ -427,30 +427,30 @@ public class LevelSelectScene : Scene
             {
                 Dictionary<string, object> errors = (dict["errors"] as Dictionary<string, object>);
 
-                UnityEngine.MonoBehaviour.print("errors = " + errors["error"].ToString());
+                print("errors = " + errors["error"].ToString());
                 if (errors["error"].ToString() == "10200")
                 {
-                    UnityEngine.MonoBehaviour.print("errors = " + errors["error"].ToString());
+                    print("errors = " + errors["error"].ToString());
                     Dictionary<string, object>  values = (dict["values"] as Dictionary<string, object>);
                     int val = (int)((long)values["value"]);
                     if (val > 0)
                     {
-                        UnityEngine.MonoBehaviour.print("Delete game data successful!");
+                        print("Delete game data successful!");
                     }
                     else
                     {
-                        UnityEngine.MonoBehaviour.print("Delete game data failed!");
+                        print("Delete game data failed!");
                     }
                 }
                 else if (errors["error"].ToString() == "10300")
                 {
-                    UnityEngine.MonoBehaviour.print("Delete game data failed!(10300)");
+                    print("Delete game data failed!(10300)");
                 }
             }
         }
         else
         {
-            UnityEngine.MonoBehaviour.print("Connecting failed!");
+            print("Connecting failed!");
             ServerError.GetComponent<Renderer>().enabled = true;
             BtnOK.GetComponent<Renderer>().enabled = true;
             BtnOK.GetComponent<Collider2D>().enabled = true;
