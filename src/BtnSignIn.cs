@@ -223,30 +223,30 @@ public class BtnSignIn : MonoBehaviour {
 		print(Msg);	
 		
 		string ServerName = "http://stuapi.school.example";
-		string LoginURL = ServerName + "/Student/getAllStudents";
+		string PageURL = ServerName + "/Student/getAllStudents";
 		
-		string loginURL = LoginURL+ 
+		string URL = PageURL+ 
 							"?member_id=" + member_id + 
 							"&token=" + token ;
-		Debug.Log(LoginURL);
+		Debug.Log(PageURL);
 		
-		WWW loginReader = new WWW(loginURL);
-		yield return loginReader;
+		WWW Reader = new WWW(URL);
+		yield return Reader;
 		
 		Msg = "return";
 		print(Msg);	
 		
-		if(loginReader.error == null)
+		if(Reader.error == null)
 		{
 			Msg = "Connecting success!\n";
 			
-			print(loginReader.text);
+			print(Reader.text);
 			
-			string json_str = loginReader.text;
+			string json_str = Reader.text;
 			
-			if(loginReader.text[0] != '{'){
-				print("first char of loginReader.text is null!");
-				json_str = loginReader.text.Substring(1, loginReader.text.Length-1);
+			if(Reader.text[0] != '{'){
+				print("first char of Reader.text is null!");
+				json_str = Reader.text.Substring(1, Reader.text.Length-1);
 			}			
 			
 			var dict = Json.Deserialize(json_str) as Dictionary<string, object>;  

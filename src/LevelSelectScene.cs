@@ -226,23 +226,23 @@ public class LevelSelectScene : Scene
         string student_id = PlayerPrefs.GetString("student_id", string.Empty);
 
         string ServerName = "http://stuapi.example";
-        string LoginURL = ServerName + "/Student/getTrajectory";
-        string loginURL = LoginURL + "?member_id=" + member_id + "&student_id=" + student_id + "&token=" + token + "&playtype=" + GameID ;
-        print(LoginURL);
+        string PageURL = ServerName + "/Student/getTrajectory";
+        string URL = PageURL + "?member_id=" + member_id + "&student_id=" + student_id + "&token=" + token + "&playtype=" + GameID ;
+        print(PageURL);
 
-        WWW loginReader = new WWW(loginURL);
-        yield return loginReader;
+        WWW Reader = new WWW(URL);
+        yield return Reader;
 
         ConnectingMsg.GetComponent<Renderer>().enabled = false;
-        if (loginReader.error == null)
+        if (Reader.error == null)
         {
             print("Connecting success!");
 
-            string json_str = loginReader.text;
-            if (loginReader.text[0] != '{')
+            string json_str = Reader.text;
+            if (Reader.text[0] != '{')
             {
-                print("first char of loginReader.text is null!");
-                json_str = loginReader.text.Substring(1, loginReader.text.Length - 1);
+                print("first char of Reader.text is null!");
+                json_str = Reader.text.Substring(1, Reader.text.Length - 1);
             }
 
             print("json_str = " + json_str);
@@ -324,19 +324,19 @@ public class LevelSelectScene : Scene
 
         string Account = PlayerPrefs.GetString("Account", string.Empty);
         string ServerName = Scene.GetServerName(Account);
-        string LoginURL = ServerName + "/WebExtraGame.asmx/Game_GetUserData";
-        string loginURL = LoginURL + "?ACCOUNT_ID=" + Account + "&GAME_ID=" + GameID;
-        Debug.Log(LoginURL);
+        string PageURL = ServerName + "/WebExtraGame.asmx/Game_GetUserData";
+        string URL = PageURL + "?ACCOUNT_ID=" + Account + "&GAME_ID=" + GameID;
+        Debug.Log(PageURL);
 
-        WWW loginReader = new WWW(loginURL);
-        yield return loginReader;
+        WWW Reader = new WWW(URL);
+        yield return Reader;
 
         ConnectingMsg.GetComponent<Renderer>().enabled = false;
-        if (loginReader.error == null)
+        if (Reader.error == null)
         {
             print("Connecting success!");
             XMLParser xmlParser = new XMLParser();
-            XMLNode xmlNode = xmlParser.Parse(loginReader.text);
+            XMLNode xmlNode = xmlParser.Parse(Reader.text);
             string json_str = xmlNode.GetValue("string>0>_text");
             
             Dictionary<string, object> dict = MiniJSON.Json.Deserialize(json_str) as Dictionary<string, object>;
@@ -405,17 +405,17 @@ public class LevelSelectScene : Scene
 
         string Account = PlayerPrefs.GetString("Account", string.Empty);
         string ServerName = Scene.GetServerName(Account);
-        string LoginURL = ServerName + "/WebExtraGame.asmx/Game_DelUserData";
-        string loginURL = LoginURL + "?ACCOUNT_ID=" + Account + "&GAME_ID=" + GameID;
-        Debug.Log(LoginURL);
+        string PageURL = ServerName + "/WebExtraGame.asmx/Game_DelUserData";
+        string URL = PageURL + "?ACCOUNT_ID=" + Account + "&GAME_ID=" + GameID;
+        Debug.Log(PageURL);
 
-        WWW loginReader = new WWW(loginURL);
-        yield return loginReader;
-        if (loginReader.error == null)
+        WWW Reader = new WWW(URL);
+        yield return Reader;
+        if (Reader.error == null)
         {
             print("Connecting success!\n");
             XMLParser xmlParser = new XMLParser();
-            XMLNode xmlNode = xmlParser.Parse(loginReader.text);
+            XMLNode xmlNode = xmlParser.Parse(Reader.text);
             string json_str = xmlNode.GetValue("string>0>_text");
 
             Dictionary<string, object> dict = MiniJSON.Json.Deserialize(json_str) as Dictionary<string, object>;
