@@ -202,15 +202,7 @@ public class BtnSignIn : MonoBehaviour {
 		{
 			Msg = "Connecting failed!(2)";
 			
-			Panel_Account.SetActive(true);
-			Panel_Password.SetActive(true);
-			
-			GameObject.Find ("AccountField").GetComponent<InputField>().text = string.Empty;
-			GameObject.Find ("PasswordField").GetComponent<InputField>().text = string.Empty;	
-			
-			ServerError.GetComponent<Renderer>().enabled = true;
-			BtnOK.GetComponent<Renderer>().enabled = true;	
-			BtnOK.GetComponent<Collider2D>().enabled = true;		
+			ShowRefusal(ServerError);
 		}
 		print(Msg);
 		
@@ -339,44 +331,20 @@ public class BtnSignIn : MonoBehaviour {
 					}
 					else
 					{
-						Panel_Account.SetActive(true);
-						Panel_Password.SetActive(true);
-						
-						GameObject.Find ("AccountField").GetComponent<InputField>().text = string.Empty;
-						GameObject.Find ("PasswordField").GetComponent<InputField>().text = string.Empty;	
-						IncorrectID.GetComponent<Renderer>().enabled = true;
-						
-						BtnOK.GetComponent<Renderer>().enabled = true;	
-						BtnOK.GetComponent<Collider2D>().enabled = true;
+						ShowRefusal(IncorrectID);
 						
 						print("LearningSeriesNo or CodeLevel incorrect");
 					}
 				}
 				else
 				{
-					Panel_Account.SetActive(true);
-					Panel_Password.SetActive(true);
-					
-					GameObject.Find ("AccountField").GetComponent<InputField>().text = string.Empty;
-					GameObject.Find ("PasswordField").GetComponent<InputField>().text = string.Empty;	
-					IncorrectID.GetComponent<Renderer>().enabled = true;
-					
-					BtnOK.GetComponent<Renderer>().enabled = true;	
-					BtnOK.GetComponent<Collider2D>().enabled = true;
+					ShowRefusal(IncorrectID);
 					print("No student");
 				}
 			}
 			else
 			{				
-				Panel_Account.SetActive(true);
-				Panel_Password.SetActive(true);
-				
-				GameObject.Find ("AccountField").GetComponent<InputField>().text = string.Empty;
-				GameObject.Find ("PasswordField").GetComponent<InputField>().text = string.Empty;	
-				IncorrectID.GetComponent<Renderer>().enabled = true;
-				
-				BtnOK.GetComponent<Renderer>().enabled = true;	
-				BtnOK.GetComponent<Collider2D>().enabled = true;				
+				ShowRefusal(IncorrectID);
 				print("LearningSeriesNo or CodeLevel incorrect");
 			}
 		}
@@ -485,15 +453,7 @@ public class BtnSignIn : MonoBehaviour {
 
 				if(IDENTITY=="P"){
 					
-					Panel_Account.SetActive(true);
-					Panel_Password.SetActive(true);
-					
-					GameObject.Find ("AccountField").GetComponent<InputField>().text = string.Empty;
-					GameObject.Find ("PasswordField").GetComponent<InputField>().text = string.Empty;	
-					IncorrectID_Parent.GetComponent<Renderer>().enabled = true;
-					
-					BtnOK.GetComponent<Renderer>().enabled = true;	
-					BtnOK.GetComponent<Collider2D>().enabled = true;		
+					ShowRefusal(IncorrectID_Parent);
 					
 					print("Parents not allow");					
 				}
@@ -508,15 +468,7 @@ public class BtnSignIn : MonoBehaviour {
 						Application.LoadLevel(NextScene);	
 					}
 					else{
-						Panel_Account.SetActive(true);
-						Panel_Password.SetActive(true);
-						
-						GameObject.Find ("AccountField").GetComponent<InputField>().text = string.Empty;
-						GameObject.Find ("PasswordField").GetComponent<InputField>().text = string.Empty;	
-						IncorrectID.GetComponent<Renderer>().enabled = true;
-						
-						BtnOK.GetComponent<Renderer>().enabled = true;	
-						BtnOK.GetComponent<Collider2D>().enabled = true;						
+						ShowRefusal(IncorrectID);
 						print("LearningSeriesNo or CodeLevel incorrect");
 					}
 				}
@@ -530,15 +482,7 @@ public class BtnSignIn : MonoBehaviour {
 			}
 			else
 			{
-				Panel_Account.SetActive(true);
-				Panel_Password.SetActive(true);
-				
-				GameObject.Find ("AccountField").GetComponent<InputField>().text = string.Empty;
-				GameObject.Find ("PasswordField").GetComponent<InputField>().text = string.Empty;	
-				IncorrectID.GetComponent<Renderer>().enabled = true;
-				
-				BtnOK.GetComponent<Renderer>().enabled = true;	
-				BtnOK.GetComponent<Collider2D>().enabled = true;				
+				ShowRefusal(IncorrectID);
 				Msg += errors["error"].ToString();	
 				Debug.Log("error: " + errors["error"].ToString());
 			}
@@ -556,5 +500,21 @@ public class BtnSignIn : MonoBehaviour {
 			BtnOK.GetComponent<Collider2D>().enabled = true;
 		}
 		print(Msg);
+	}
+	
+	/// <summary>
+	/// Brings the sign-in fields back empty and shows why the sign-in failed, with its OK button.
+	/// </summary>
+	void ShowRefusal(GameObject Reason)
+	{
+		Panel_Account.SetActive(true);
+		Panel_Password.SetActive(true);
+
+		GameObject.Find ("AccountField").GetComponent<InputField>().text = string.Empty;
+		GameObject.Find ("PasswordField").GetComponent<InputField>().text = string.Empty;
+		Reason.GetComponent<Renderer>().enabled = true;
+
+		BtnOK.GetComponent<Renderer>().enabled = true;
+		BtnOK.GetComponent<Collider2D>().enabled = true;
 	}
 }
