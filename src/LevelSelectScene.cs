@@ -36,19 +36,8 @@ public class LevelSelectScene : Scene
         GameIdx = PlayerPrefs.GetInt("GameIdx", 0);						//主畫面的按鍵就是key
         GameID = PlayerPrefs.GetString("GameID", string.Empty);
         
-        string AccountAndGame = string.Empty;
-
         CHS_SERVER = PlayerPrefs.GetInt("CHS_SERVER", 0);
-        if (CHS_SERVER == 0)
-        {
-            AccountAndGame = PlayerPrefs.GetString("Account", string.Empty);
-        }
-        else
-        {
-            AccountAndGame = PlayerPrefs.GetString("student_id", string.Empty);
-        }
-        string key = AccountAndGame + "_" + GameID + "_LastLevel";
-        LastLevel = PlayerPrefs.GetInt(key, 0);									//找出該遊戲最後完成的位置
+        LastLevel = PlayerPrefs.GetInt(GetLastLevelKey(), 0);									//找出該遊戲最後完成的位置
         GameObject BK_Music = GameObject.Find("BK_Music");
         if (BK_Music && BK_SoundList[GameIdx] && BK_Music.GetComponent<AudioSource>().clip.name != BK_SoundList[GameIdx].name)
         {
@@ -280,8 +269,7 @@ public class LevelSelectScene : Scene
                             if(tmpLastLevel > LastLevel)
                             {
                                 LastLevel = tmpLastLevel;
-                                string key = student_id + "_" + GameID + "_LastLevel";
-                                PlayerPrefs.SetInt(key, LastLevel);
+                                PlayerPrefs.SetInt(GetLastLevelKey(), LastLevel);
                             }
                             else if (tmpLastLevel < LastLevel)
                             {
@@ -369,8 +357,7 @@ public class LevelSelectScene : Scene
                         if (tmpLastLevel > LastLevel)
                         {
                             LastLevel = tmpLastLevel;
-                            string key = Account + "_" + GameID + "_LastLevel";
-                            PlayerPrefs.SetInt(key, LastLevel);
+                            PlayerPrefs.SetInt(GetLastLevelKey(), LastLevel);
                         }
                         else if (tmpLastLevel < LastLevel)
                         {

@@ -73,7 +73,7 @@ public class Scene : MonoBehaviour {
 		return "http://www.school.example";
 	}
 
-	static string GetLastLevelKey () {
+	protected static string GetLastLevelKey () {
 		string AccountAndGame;
 		if (PlayerPrefs.GetInt ("CHS_SERVER", 0) == 0) {
 			AccountAndGame = PlayerPrefs.GetString ("Account", string.Empty);
